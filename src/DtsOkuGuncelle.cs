@@ -53,20 +53,28 @@ namespace EvviRa
                     lblDoWork.Text += "\r\nOkuma programı bulundu... Güncelleniyor. Lütfen bekleyiniz...";
                     try
                     {
-                        System.IO.File.Delete(SekOkuPath[i] + "DtsOku.exe");
                         System.IO.File.Delete("C:\\Windows\\SysWOW64\\SYS4128493.dll");
                         webClient.DownloadFile("http://www.updates.example/download/update/Diger/DtsOku.zip", SekOkuPath[i] + "\\DtsOku.zip");
+                        System.IO.File.Delete(SekOkuPath[i] + "DtsOku.exe");
                         System.IO.File.Move(SekOkuPath[i] + "\\DtsOku.zip", SekOkuPath[i] + "\\DtsOku.exe");
                         lblDoWork.Text += "\r\nProgramınız güncellendi...";
                         MessageBox.Show("Sekonic Okuma Programınız güncellendi. Masaüstü kısayolundan çalıştırabilirsiniz.");
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        webClient.DownloadFile("http://www.updates.example/download/update/Diger/DtsOku.zip", Desktoppath + "\\DtsOku.zip");
-                        System.IO.File.Delete(Desktoppath + "\\DtsOku.exe");
-                        System.IO.File.Move(Desktoppath + "\\DtsOku.zip", Desktoppath + "\\DtsOku.exe");
-                        lblDoWork.Text += "\r\nProgramınız güncellendi...";
-                        MessageBox.Show("Sekonic Okuma Programınız bilgisayardaki izinler nedeniyle güncellenemedi! Yeni versiyon masaüstüne indirilmiştir, Sekonic okuma programı içerisine kopyalamanız gerekmektedir.");
+                        try
+                        {
+                            System.IO.File.Delete(SekOkuPath[i] + "\\DtsOku.zip");
+                            webClient.DownloadFile("http://www.updates.example/download/update/Diger/DtsOku.zip", Desktoppath + "\\DtsOku.zip");
+                            System.IO.File.Delete(Desktoppath + "\\DtsOku.exe");
+                            System.IO.File.Move(Desktoppath + "\\DtsOku.zip", Desktoppath + "\\DtsOku.exe");
+                            lblDoWork.Text += "\r\nProgramınız güncellendi...";
+                            MessageBox.Show("Sekonic Okuma Programınız bilgisayardaki izinler nedeniyle güncellenemedi! Yeni versiyon masaüstüne indirilmiştir, Sekonic okuma programı içerisine kopyalamanız gerekmektedir." + "\r\n" + ex.Message);
+                        }
+                        catch (Exception ex2)
+                        {
+                            MessageBox.Show("Sekonic Okuma Programınız güncellenemedi! " + ex2.Message);
+                        }
                     }
                 }
             }

@@ -87,6 +87,26 @@ namespace EvviRa.Tests
         }
 
         [Test, RequiresSTA, Timeout(30000)]
+        public void NetworkDownKeepsOldVersion()
+        {
+            Directory.CreateDirectory(Entry);
+            File.WriteAllText(Entry + "DtsOku.exe", "old");
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", 1);
+            try
+            {
+                StringAssert.EndsWith("Lütfen bekleyiniz...", RunForm());
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+            }
+
+            Assert.AreEqual("old", File.ReadAllText(Entry + "DtsOku.exe"));
+            CollectionAssert.AreEquivalent(new[] { Entry, Entry + "DtsOku.exe" }, Directory.GetFileSystemEntries(".").Select(Path.GetFileName));
+        }
+
+        [Test, RequiresSTA, Timeout(30000)]
         public void NoFolderOpensDownloadLink()
         {
             Directory.CreateDirectory("http:/www.updates.example/download");
